@@ -60,4 +60,29 @@ namespace jp.RenneBex.runpathJunior
         public bool isBalloon { get; set; }
 
     }
+
+    /// <summary>
+    /// extentionタグの情報を操作している
+    /// </summary>
+    public class ExtentionModel
+    {
+    }
+
+    /// <summary>
+    /// パス文字列の置換規則を操作している
+    /// </summary>
+    public class ConverterModel
+    {
+        /// <summary>
+        /// 置換前の文字列
+        /// </summary>
+        [XmlElement("from")]
+        public string From { get; set; }
+
+        /// <summary>
+        /// 置換後の文字列
+        /// </summary>
+        [XmlElement("to")]
+        public string To { get; set; }
+    }
 }
