@@ -22,7 +22,8 @@ namespace jp.RenneBex.runpathJunior
 
                 //ファイルをXMLシリアライズし、ConverterListへとデータを格納
                 var ser = new XmlSerializer(typeof(ConfigData));
-                ConfigData config = (ConfigData)ser.Deserialize(fs);
+                ConfigData config;
+                using (fs) config = (ConfigData)ser.Deserialize(fs);
 
                 int msgInterval = config.MsgConfig.Interval;
                 bool isBallon = config.MsgConfig.ShowAs.isBalloon;
