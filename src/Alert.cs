@@ -71,8 +71,8 @@ namespace jp.RenneBex.runpathJunior
         /// <param name="message">表示するメッセージ</param>
         /// <param name="isError">エラーであるか</param>
         /// <param name="interval">表示時間（秒）</param>
-        /// <param name="isBallloon">吹き出し形式で表示するか</param>
-        public Alert(string message, bool isError, int interval, bool isBallloon)
+        /// <param name="isBalloon">吹き出し形式で表示するか</param>
+        public Alert(string message, bool isError, int interval, bool isBalloon)
         {
             InitializeComponent();
             //背景変更
@@ -96,7 +96,7 @@ namespace jp.RenneBex.runpathJunior
             }
 
             //吹き出し設定
-            if (isBallloon)
+            if (isBalloon)
             {
                 if (isError)
                 {

@@ -26,7 +26,7 @@ namespace jp.RenneBex.runpathJunior
                 using (fs) config = (ConfigData)ser.Deserialize(fs);
 
                 int msgInterval = config.MsgConfig.Interval;
-                bool isBallon = config.MsgConfig.ShowAs.isBalloon;
+                bool isBalloon = config.MsgConfig.ShowAs.isBalloon;
 
                 //クリップボードに文字列が無ければアラートを出して終了
                 string path;
@@ -36,14 +36,14 @@ namespace jp.RenneBex.runpathJunior
                     // A carriage return means multi-line text, which cannot be a single path.
                     if (clipboardStr.Contains('\r'))
                     {
-                        Application.Run(new Alert("ファイルパスをコピーしてください。",true, msgInterval, isBallon));
+                        Application.Run(new Alert("ファイルパスをコピーしてください。",true, msgInterval, isBalloon));
                         return; 
                     }
                     path = clipboardStr;
                 }
                 else
                 {
-                    Application.Run(new Alert("ファイル名をコピーしてください。", true, msgInterval, isBallon));
+                    Application.Run(new Alert("ファイル名をコピーしてください。", true, msgInterval, isBalloon));
                     return;
                 }
 
@@ -67,7 +67,7 @@ namespace jp.RenneBex.runpathJunior
                 }
                 else
                 {
-                    Application.Run(new Alert("そのファイルは存在しません。", true, msgInterval, isBallon));
+                    Application.Run(new Alert("そのファイルは存在しません。", true, msgInterval, isBalloon));
                 }
 
             }
