@@ -12,7 +12,7 @@ namespace jp.RenneBex.runpathJunior
         /// Used for both display modes: closing the form after the interval when shown as a
         /// balloon, or starting the fade-out otherwise.
         /// </summary>
-        private Timer t;
+        private Timer timer;
         private System.ComponentModel.IContainer components;
         private Label label1;
         private NotifyIcon notifyIcon1;
@@ -40,7 +40,7 @@ namespace jp.RenneBex.runpathJunior
         private void Fadeout(object sender, EventArgs e)
         {
             // Stop first so the fade-out runs only once even if another tick is queued.
-            t.Stop();
+            timer.Stop();
             for (int i = 30000; i >= 0; i--)
             {
                 this.Opacity = (i / 30000.0);
@@ -53,7 +53,7 @@ namespace jp.RenneBex.runpathJunior
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void closeForms(object sender, EventArgs e)
+        private void CloseForm(object sender, EventArgs e)
         {
             Close();
         }
@@ -107,12 +107,12 @@ namespace jp.RenneBex.runpathJunior
                 // form closing is governed by the timer.
                 this.notifyIcon1.ShowBalloonTip(10000);
 
-                this.t = new Timer();
-                this.t.Tick += closeForms;
+                this.timer = new Timer();
+                this.timer.Tick += CloseForm;
                 // The interval is in seconds and Timer.Interval in milliseconds, e.g. 3 becomes
                 // 3000.
-                this.t.Interval = interval * 1000;
-                this.t.Start();
+                this.timer.Interval = interval * 1000;
+                this.timer.Start();
             }
             else
             {
@@ -121,10 +121,10 @@ namespace jp.RenneBex.runpathJunior
                 {
                     this.Opacity = (i / 30000.0);
                 }
-                this.t = new Timer();
-                this.t.Tick += Fadeout;
-                this.t.Interval = interval * 1000;
-                this.t.Start();
+                this.timer = new Timer();
+                this.timer.Tick += Fadeout;
+                this.timer.Interval = interval * 1000;
+                this.timer.Start();
             }
         }
 

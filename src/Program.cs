@@ -48,14 +48,14 @@ namespace jp.RenneBex.runpathJunior
                 }
 
                 //コンバータパス置き換えリスト分ループ
-                foreach (var cl in config.ConverterModels)
+                foreach (var converter in config.ConverterModels)
                 {
                     // String.Replace throws on an empty search value, so empty rules are skipped.
-                    if (cl.From != string.Empty)
+                    if (converter.From != string.Empty)
                     {
                         // Rules apply in file order, each on the previous result, so an earlier
                         // rule can change what a later one matches.
-                        path = path.Replace(cl.From, cl.To);
+                        path = path.Replace(converter.From, converter.To);
                     }
                 }
 
